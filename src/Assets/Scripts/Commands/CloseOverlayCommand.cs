@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseOverlayCommand : ButtonCommand {
+
+	public MenuPanel overlay;
+	
+	public override void Execute() {
+		overlay.Hide();
+	}
+	
+}

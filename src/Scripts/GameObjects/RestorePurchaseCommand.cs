@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RestorePurchaseCommand : ButtonCommand {
+
+	public override void Execute ()
+	{
+		base.Execute ();
+		GameRoot.Store.RestorePurchase();
+	}
+}
