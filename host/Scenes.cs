@@ -61,8 +61,9 @@ public static class Scenes {
 		return panel;
 	}
 
-	static Slider Slide(string name, Component parent, Action<float> onValueChanged) {
+	static Slider Slide(string name, Component parent, Action<float> onValueChanged, float value = 0) {
 		var slider = Add<Slider>(name, parent.transform);
+		slider.value = value;
 		if (onValueChanged != null)
 			slider.onValueChanged.AddListener(onValueChanged);
 		return slider;
@@ -170,8 +171,8 @@ public static class Scenes {
 
 		var settings = ui.settingsUI = Panel<MenuPanel>("SettingsUI", canvas);
 		Btn("Music", settings, sound.SwitchMusicState);
-		Slide("MusicVolume", settings, sound.AdjustMusicVolume);
-		Slide("SfxVolume", settings, sound.AdjustSfxVolume);
+		Slide("MusicVolume", settings, sound.AdjustMusicVolume, 0.8f);
+		Slide("SfxVolume", settings, sound.AdjustSfxVolume, 1);
 		Cmd<QaulitySwitchCommand>("Quality", settings, "");
 		Cmd<ShadowsSwitchCommand>("Shadows", settings, "");
 		Cmd<LoadLevelCommand>("Restart", settings).levelIdx = 0;
@@ -180,6 +181,7 @@ public static class Scenes {
 		ui.pauseUI = Panel<MenuPanel>("PauseUI", canvas);
 		Btn("Resume", ui.pauseUI, play.OnUnpauseGame);
 		var prize = ui.prizeMachine = Panel<PrizeMachineUI>("PrizeMachine", canvas);
+		prize.price = 10;
 		prize.priceLabel = Label("PrizePrice", prize);
 		Btn("Spin", prize, prize.OnPlay);
 		Cmd<CloseOverlayCommand>("ClosePrize", prize).overlay = prize;
@@ -346,7 +348,7 @@ public static class Scenes {
 				+ ", hp " + GameRoot.Player.GetComponent<DestroyableObject>().hp.ToString("F0")
 				+ ", speed " + (GameRoot.Player.GetComponent<VehicleParent>().velMag * 2).ToString("F0")
 				+ ", threat " + gameplay.threatLevel.ToString("F2") + ", distance " + gameplay.distanceFormatted + " km"
-				+ ", music " + (GameRoot.Sound.isMusicEnabled ? "on" : "off"));
+				+ ", level " + gameplay.selectedLevel + ", music " + (GameRoot.Sound.isMusicEnabled ? "on" : "off"));
 		}
 		return screen.ToString();
 	}
