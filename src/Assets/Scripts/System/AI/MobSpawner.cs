@@ -15,7 +15,7 @@ public class MobSpawner : MonoBehaviour {
 	protected List<GameObject> mobs = new List<GameObject>();
 	private float nextSpawnTime;
 
-	void Start() {
+	void Awake() {
 		Initialize();
 	}
 
