@@ -46,10 +46,10 @@ namespace UnityEngine {
 	// Moves its transform by its velocity each fixed step; no gravity.
 	public class Rigidbody : Component {
 		public Vector3 velocity;
-		public float mass = 1;
 
+		// a mass of 1: both modes give the same change
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
-			velocity += (mode == ForceMode.Force ? force / mass : force) * Time.fixedDeltaTime;
+			velocity += force * Time.fixedDeltaTime;
 		}
 	}
 
@@ -227,10 +227,8 @@ namespace UnityEngine {
 
 		class LocalUser : ILocalUser {
 			public string userName { get { return "Local player"; } }
-			public bool authenticated { get; private set; }
 
 			public void Authenticate(Action<bool> callback) {
-				authenticated = true;
 				callback(true);
 			}
 		}
@@ -246,7 +244,6 @@ namespace UnityEngine {
 namespace UnityEngine.SocialPlatforms {
 	public interface ILocalUser {
 		string userName { get; }
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
