@@ -9,7 +9,11 @@ public static class Program {
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			Console.WriteLine("> " + line);
-			Scenes.Do(line);
+			try {
+				Scenes.Do(line);
+			} catch (Exception e) {
+				Console.WriteLine("cannot: " + line + " (" + e.Message + ")");
+			}
 			Console.Write(Scenes.Screen());
 		}
 		// Unity saves the prefs on quit
