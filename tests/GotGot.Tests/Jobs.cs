@@ -104,16 +104,15 @@ public class Jobs : Play {
 	[Fact]
 	public void J09_ReplayNewLevelEveryThirdTry() {
 		Boot();
-		var levels = new List<int>();
+		var seen = new List<(int, int)>();
 		for (int i = 0; i < 3; i++) {
 			Do("click Play");
 			Do(Crash);
 			Assert.Contains("panels: MenuUI, Title\n", Do("click Replay", "wait 0.3"));
-			levels.Add(G.selectedLevel);
+			seen.Add((G.selectedLevel, Count(Out(), "Ads > interstitial shown")));
 		}
-		Assert.Equal(new[] { 2, 2, 3 }, levels);
+		Assert.Equal(new[] { (2, 0), (2, 0), (3, 1) }, seen);
 		Assert.Equal("Level3", Level);
-		Assert.Equal(1, Count(Out(), "Ads > interstitial shown"));
 		Do("click Play");
 		Do(Crash);
 		Do("click Level2", "wait 0.3");
@@ -245,10 +244,11 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J20_MessageZoneOncePerVisit() {
+	public void J20_MessageZoneEachVisit() {
 		Boot();
-		var s = Do("click Play", "hit MessageZone", "hit MessageZone");
-		Assert.Contains("MessageText: Jump the bridge!\n", s);
+		Assert.Contains("MessageText: Jump the bridge!\n", Do("click Play", "hit MessageZone"));
+		var s = Do("axis Vertical 1", "wait 0.5", "axis Vertical 0", "hit MessageZone");
+		Assert.Contains("MessageText: Jump the bridge! | Jump the bridge!\n", s);
 	}
 
 	[Fact]
@@ -325,11 +325,11 @@ public class Jobs : Play {
 		var walkers = All<ScoringObject>().Where(o => o.objectType == "pedestrians").ToList();
 		Assert.InRange(walkers.Count, 2, 3);
 		Assert.All(walkers, w => Assert.Contains(w.transform.position, nodes));
-		Do("click Play", "wait 2");
+		Do("click Play", "wait 5.5");
 		var cop = GameObject.Find("Cop(Clone)").transform;
 		var to = Car.position - cop.position;
 		to.y = 0;
 		Assert.True(Vector3.Dot(cop.forward, to.normalized) > 0.9f);
-		Assert.InRange(cop.GetComponent<Rigidbody>().velocity.magnitude, 1, 5.001f);
+		Assert.InRange(cop.GetComponent<Rigidbody>().velocity.magnitude, 4.9f, 5.001f);
 	}
 }
