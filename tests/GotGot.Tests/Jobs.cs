@@ -28,10 +28,12 @@ public class Jobs : Play {
 			Do(Crash);
 			Do("click Replay", "wait 0.3");
 		}
-		var before = (G.money, GameRoot.Players.selectedPlayer.playerId, G.distance, 3, 0.3f, false);
+		var car = GameRoot.Players.selectedPlayer;
+		var before = (G.money, car.playerId, G.distance, car.currentStats.distanceTravelled, 3, 0.3f, false);
 		Assert.True(before.Item1 > 0 && before.Item3 > 10 && before.Item2 != "cars.car101");
 		Boot(true);
-		Assert.Equal(before, (G.money, GameRoot.Players.selectedPlayer.playerId, G.distance, G.selectedLevel, GameRoot.Sound.musicVolume, GameRoot.Sound.isMusicEnabled));
+		car = GameRoot.Players.selectedPlayer;
+		Assert.Equal(before, (G.money, car.playerId, G.distance, car.currentStats.distanceTravelled, G.selectedLevel, GameRoot.Sound.musicVolume, GameRoot.Sound.isMusicEnabled));
 		Assert.Equal("Level3", Level);
 		Assert.DoesNotContain("play music", Out());
 	}
@@ -299,9 +301,13 @@ public class Jobs : Play {
 		ui.ShowOverlay(ui.prizeMachine);
 		ui.ShowMessageLimited("a");
 		ui.ShowMessageLimited("b");
+		ui.ShowMessage("c");
+		ui.ShowMessage("d");
+		Assert.Contains("MessageText: a | c | d\n", Scenes.Screen());
+		ui.ShowMessage("e");
 		ui.ShowGiftOverlay(5, "Bonus");
 		var s = Do("wait 0.1");
-		foreach (var part in new[] { "MessageText: a\n", "GiftAmount: +5\n", "GiftMessage: Bonus\n", "PrizeMachine" })
+		foreach (var part in new[] { "MessageText: c | d | e\n", "GiftAmount: +5\n", "GiftMessage: Bonus\n", "PrizeMachine" })
 			Assert.Contains(part, s);
 		Assert.DoesNotContain("SettingsUI", s);
 	}

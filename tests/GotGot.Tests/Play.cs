@@ -13,6 +13,7 @@ using Object = UnityEngine.Object;
 // drives the game as a player: a start on its own prefs file, typed commands, the screen and the console
 public class Play {
 	static StringWriter log;
+	static string prefs;
 	protected static readonly string[] Crash = { "axis Vertical 1", "hit Wall", "wait 1", "hit Wall" };
 	protected static GotGotExtension G { get { return GameRoot.Game.Gameplay; } }
 
@@ -20,8 +21,11 @@ public class Play {
 	protected static void Boot(bool again = false, Action before = null) {
 		if (again)
 			PlayerPrefs.Save();
-		else
-			File.Delete(PlayerPrefs.path = Path.GetTempFileName());
+		else {
+			if (prefs != null)
+				File.Delete(prefs);
+			File.Delete(prefs = PlayerPrefs.path = Path.GetTempFileName());
+		}
 		StoreEvents.OnBillingSupported = StoreEvents.OnBillingNotSupported = null;
 		StoreEvents.OnItemPurchased = null;
 		StoreEvents.OnUnexpectedStoreError = null;

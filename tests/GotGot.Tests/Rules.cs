@@ -27,6 +27,15 @@ public class Rules : Play {
 	}
 
 	[Fact]
+	public void ScoringObjectCountsOnce() {
+		Boot();
+		Do("click Play");
+		for (int i = 0; i < 3; i++)
+			Do("hit TrafficCar", "hit SpawnPoint1");
+		Assert.Equal(0, G.money);
+	}
+
+	[Fact]
 	public void CopCapBustedProgressAndDespawn() {
 		Boot();
 		Do("click Play", "wait 9.2", "hit Cop", "wait 0.3");
