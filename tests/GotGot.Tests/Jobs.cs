@@ -52,7 +52,7 @@ public class Jobs : Play {
 	public void J04_PlayStartsARun() {
 		Boot();
 		Do("click Play", "wait 2");
-		var cop = GameObject.Find("Cop(Clone)").transform;
+		var cop = Find("Cop(Clone)");
 		var far = Vector3.Distance(cop.position, Car.position);
 		Do("wait 1");
 		Assert.True(Vector3.Distance(cop.position, Car.position) < far - 1);
@@ -66,7 +66,7 @@ public class Jobs : Play {
 		Boot();
 		Do("click Play", "axis Vertical 1", "axis Horizontal 1", "wait 0.5");
 		Assert.Equal(20, Speed, 3);
-		Assert.True(Mathf.Abs(Car.forward.z) > 0.5f);
+		Assert.True(System.Math.Abs(Car.forward.z) > 0.5f);
 		Car.rotation = Quaternion.LookRotation(new Vector3(1, 1, 0));
 		Do("click Reset");
 		Assert.Equal(0, Car.forward.y, 3);
@@ -79,7 +79,7 @@ public class Jobs : Play {
 		G.onBonusCoinAdded += () => bonus++;
 		Do("click Play", "hit Coin1", "hit Cop");
 		Assert.Equal((2, 1), (G.money, bonus));
-		Assert.Null(GameObject.Find("Coin1"));
+		Assert.Null(Find("Coin1"));
 		Assert.InRange(G.threatLevel, 1.1f, 1.12f);
 	}
 
@@ -160,8 +160,8 @@ public class Jobs : Play {
 	[Fact]
 	public void J13_PrizeMachine() {
 		Boot();
-		G.AddMoney(100);
-		Assert.Contains("PrizePrice: 100\n", Do("click Prize"));
+		G.AddMoney(GameRoot.UI.prizeMachine.price);
+		Assert.Contains("PrizePrice: 10\n", Do("click Prize"));
 		var s = Do("click Spin");
 		var car = GameRoot.Players.selectedPlayer;
 		Assert.Equal((0, PlayerData.CarClass.Class2, true), (G.money, car.carClass, car.unlocked));
@@ -257,7 +257,7 @@ public class Jobs : Play {
 	public void J21_DebugHud() {
 		Boot();
 		Assert.Contains("DebugText: 50.00 FPS", Do("wait 0.5"));
-		Assert.Null(GameObject.Find("DebugGrid"));
+		Assert.Null(Find("DebugGrid"));
 	}
 
 	[Fact]
@@ -332,7 +332,7 @@ public class Jobs : Play {
 		Assert.InRange(walkers.Count, 2, 3);
 		Assert.All(walkers, w => Assert.Contains(w.transform.position, nodes));
 		Do("click Play", "wait 5.5");
-		var cop = GameObject.Find("Cop(Clone)").transform;
+		var cop = Find("Cop(Clone)");
 		var to = Car.position - cop.position;
 		to.y = 0;
 		Assert.True(Vector3.Dot(cop.forward, to.normalized) > 0.9f);

@@ -59,6 +59,10 @@ public class Play {
 		return Object.FindObjectsOfType<T>();
 	}
 
+	protected static Transform Find(string name) {
+		return All<Transform>().FirstOrDefault(t => t.name == name);
+	}
+
 	protected static string State { get { return GameRoot.States.activeState.name; } }
 	protected static string Level { get { return All<LoaderChunk>().Single().name; } }
 	protected static Transform Car { get { return GameRoot.Player.transform; } }

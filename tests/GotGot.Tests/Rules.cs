@@ -145,9 +145,9 @@ public class Rules : Play {
 		Do("click NoAds");
 		for (int i = 0; i < 3; i++)
 			GameRoot.Ads.ShowMissionEndAds();
-		Assert.True(GameRoot.Ads.disableAds && GameObject.Find("NoAds") == null);
+		Assert.True(GameRoot.Ads.disableAds && Find("NoAds") == null);
 		Boot(true);
-		Assert.True(GameRoot.Ads.disableAds && GameObject.Find("NoAds") == null);
+		Assert.True(GameRoot.Ads.disableAds && Find("NoAds") == null);
 		Assert.DoesNotContain("interstitial", Out());
 	}
 
@@ -171,7 +171,7 @@ public class Rules : Play {
 	[Fact]
 	public void CarAIBrakesForAnObstacle() {
 		Boot();
-		var wall = GameObject.Find("Wall").transform;
+		var wall = Find("Wall");
 		wall.position = Car.position + Car.forward * 5;
 		Do("wait 0.1");
 		var stopped = Speed;
@@ -188,7 +188,6 @@ public class Rules : Play {
 		Assert.Equal(Car.position + Vector3.up, GameRoot.Sound.audioFollower.transform.position);
 	}
 
-	// waits for a fix: stubs/UnityEngine/Object.cs Coroutine.Step lets GameplayRoutine's exception out of Engine.Run
 	[Fact]
 	public void FallIntoThePitIsWasted() {
 		Boot();
@@ -196,7 +195,6 @@ public class Rules : Play {
 		Assert.Equal(("EndState", GameManager.GameplayStates.Ended), (State, GameRoot.Game.gameState));
 	}
 
-	// waits for a fix: MobSpawner initializes in Start, after LoaderChunk.Start has asked it to Preload
 	[Fact]
 	public void MenuPreloadsPedestrians() {
 		Boot();
