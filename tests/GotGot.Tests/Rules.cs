@@ -201,7 +201,6 @@ public class Rules : Play {
 		Assert.Equal(3, All<ScoringObject>().Count(o => o.objectType == "pedestrians"));
 	}
 
-	// waits for a fix: Instantiate gives the HintBox copy a plain Transform, not its RectTransform
 	[Fact]
 	public void HintShowsInTheStateUI() {
 		Boot();
