@@ -3,6 +3,7 @@
 // assets and holds the input axes (the keyboard).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 	public static class Engine {
@@ -63,13 +64,7 @@ namespace UnityEngine {
 		}
 
 		static List<T> Live<T>() where T : Component {
-			var list = new List<T>();
-			foreach (var go in objects.ToArray())
-				if (go.activeInHierarchy)
-					foreach (var c in go.components)
-						if (c is T t && !(c is Behaviour b && !b.enabled))
-							list.Add(t);
-			return list;
+			return Object.FindObjectsOfType<T>().Where(c => !(c is Behaviour b && !b.enabled)).ToList();
 		}
 
 		static void Each(string message) {

@@ -40,15 +40,12 @@ public class CarAI : MonoBehaviour {
 	}
 
 	void FixedUpdate() {
-		Vector3 toTarget = LanePoint() - transform.position;
-		toTarget.y = 0;
-		if (toTarget.sqrMagnitude < nodeApproachDistanceSq) {
+		if (ToLanePoint().sqrMagnitude < nodeApproachDistanceSq) {
 			GraphNode next = NextNode();
 			previousNode = targetNode;
 			targetNode = next;
-			toTarget = LanePoint() - transform.position;
-			toTarget.y = 0;
 		}
+		Vector3 toTarget = ToLanePoint();
 
 		float angle = Vector3.SignedAngle(transform.forward, toTarget, Vector3.up);
 		vehicle.steerInput = Mathf.Clamp(angle * turnSmoothing / vehicle.turnSpeed, -1.0f, 1.0f);
@@ -57,9 +54,11 @@ public class CarAI : MonoBehaviour {
 		vehicle.accelInput = blocked ? 0.0f : accelerationSpeed / vehicle.maxSpeed;
 	}
 
-	// the target node, moved to the right lane of the road
-	Vector3 LanePoint() {
+	// to the target node, moved to the right lane of the road, on the ground plane
+	Vector3 ToLanePoint() {
 		Vector3 right = Vector3.Cross(Vector3.up, targetNode.position - previousNode.position).normalized;
-		return targetNode.position + right * roadLaneOffset.x;
+		Vector3 toTarget = targetNode.position + right * roadLaneOffset.x - transform.position;
+		toTarget.y = 0;
+		return toTarget;
 	}
 }
