@@ -171,8 +171,8 @@ public static class Scenes {
 
 		var settings = ui.settingsUI = Panel<MenuPanel>("SettingsUI", canvas);
 		Btn("Music", settings, sound.SwitchMusicState);
-		Slide("MusicVolume", settings, sound.AdjustMusicVolume, 0.8f);
-		Slide("SfxVolume", settings, sound.AdjustSfxVolume, 1);
+		Slide("MusicVolume", settings, sound.AdjustMusicVolume, PlayerPrefsExt.GetFloat(PlayerPrefsExt.PrefKeys.MusicVol, 0.8f));
+		Slide("SfxVolume", settings, sound.AdjustSfxVolume, PlayerPrefsExt.GetFloat(PlayerPrefsExt.PrefKeys.SfxVol, 1));
 		Cmd<QaulitySwitchCommand>("Quality", settings, "");
 		Cmd<ShadowsSwitchCommand>("Shadows", settings, "");
 		Cmd<LoadLevelCommand>("Restart", settings).levelIdx = 0;

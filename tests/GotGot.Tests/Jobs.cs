@@ -36,6 +36,7 @@ public class Jobs : Play {
 		Assert.Equal(before, (G.money, car.playerId, G.distance, car.currentStats.distanceTravelled, G.selectedLevel, GameRoot.Sound.musicVolume, GameRoot.Sound.isMusicEnabled));
 		Assert.Equal("Level3", Level);
 		Assert.DoesNotContain("play music", Out());
+		Assert.Contains("  MusicVolume: 0.30\n", Do("click Settings"));
 	}
 
 	[Fact]
