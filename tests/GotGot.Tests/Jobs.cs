@@ -119,7 +119,16 @@ public class Jobs : Play {
 		Do("click Play");
 		Do(Crash);
 		Do("click Level2", "wait 0.3");
-		Assert.Equal((2, "Level2", "MenuState"), (G.selectedLevel, Level, State));
+		Assert.Equal((2, "Level2", "MenuState", 2), (G.selectedLevel, Level, State, PlayerPrefsExt.Get<int>(PlayerPrefsExt.PrefKeys.LastLevel, 0)));
+		foreach (var end in new[] { "click Replay", "click Level3" }) {
+			Do("click Play");
+			Do(Crash);
+			Do(end, "wait 0.3");
+		}
+		Assert.Equal((3, "Level3"), (G.selectedLevel, Level));
+		GameRoot.Loader.LoadLevel(2, true, false, false);
+		Do("wait 0.1");
+		Assert.Equal("Level2", Level);
 	}
 
 	[Fact]
@@ -288,8 +297,10 @@ public class Jobs : Play {
 		var next = Out();
 		Assert.Contains("Sound > play music-", next);
 		Assert.NotEqual(first.Trim(), next.Trim());
-		Do("click Play", "hit Coin1");
-		Assert.Contains("Sound > play coin", Out());
+		Do("click Play", "hit Coin1", "axis Vertical 1", "hit Hydrant");
+		var o = Out();
+		Assert.Contains("Sound > play coin", o);
+		Assert.Contains("Sound > play crash at", o);
 		Do(Crash);
 		Assert.Contains("Sound > play crash-metal", Out());
 	}

@@ -12,11 +12,15 @@ public class LevelLoader : MonoBehaviour {
 
 	private int loadingLevel;
 	private bool hideOverlay;
+	private LoaderChunk currentChunk;
 
 	// the level is scene levelIdx, loaded beside this one; its LoaderChunk reports in
 	public void LoadLevel(int levelIdx, bool unloadCurrent, bool showOverlay, bool withOverlay) {
 		loadingLevel = levelIdx;
 		hideOverlay = withOverlay;
+
+		if (unloadCurrent && currentChunk != null)
+			Destroy(currentChunk.gameObject);
 
 		if (showOverlay)
 			loaderOverlay.Show();
@@ -25,6 +29,7 @@ public class LevelLoader : MonoBehaviour {
 	}
 
 	public void ChunkLoaded(LoaderChunk chunk) {
+		currentChunk = chunk;
 		if (onChunckLoaded != null)
 			onChunckLoaded(chunk);
 

@@ -120,7 +120,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void GenerateSound(AudioClip clip, Vector3 contactPoint, bool force = false) {
-		if (clip == null)
+		if (clip == null && defaultCollisionSounds.Length == 0)
 			return;
 
 		if (GameRoot.Player == null)

@@ -797,6 +797,8 @@ public class GotGotExtension : GameplayExtension
     public void ReplayAtLevel(int levelIdx)
     {
         selectedLevel = levelIdx;
+        levelAttempts = -1; // SelectNewLevel in Replay counts this try: the chosen level starts afresh
+        PlayerPrefsExt.Set<int>(PlayerPrefsExt.PrefKeys.LastLevel, selectedLevel);
 
         GameRoot.States.ChangeState(GameRoot.States.End);
         Replay();
