@@ -128,7 +128,7 @@ public class UIManager : MonoBehaviour {
 			if (hour > 0)
 				return hour.ToString("D") + " {Menu.Hour} " + min.ToString("D") + " {Menu.Min}";
 			else
-				return Mathf.CeilToInt((float)(min * 60 + sec) / 60.0f).ToString("D") + " {Menu.Min}";
+				return Mathf.CeilToInt((min * 60 + sec) / 60.0f).ToString("D") + " {Menu.Min}";
 		}
 
 		return time.ToString("N0");

@@ -17,7 +17,7 @@ public class GameState : StateBase {
 		if(stateUI != null)
 			stateUI.Show();
 
-		GameRoot.Game.onControlsLocked += new GameManager.ControlLockChanged(HandleonControlsLocked);
+		GameRoot.Game.onControlsLocked += HandleonControlsLocked;
 		GameRoot.Game.StartGame();
 
 		GameRoot.Sound.sfxMixer.SetFloat("EngineVolume", -80.0f);
@@ -41,7 +41,7 @@ public class GameState : StateBase {
 	public override void LeaveState ()
 	{
 		base.LeaveState ();
-		GameRoot.Game.onControlsLocked -= new GameManager.ControlLockChanged(HandleonControlsLocked);
+		GameRoot.Game.onControlsLocked -= HandleonControlsLocked;
 		stateUI.Hide();
 	}
 

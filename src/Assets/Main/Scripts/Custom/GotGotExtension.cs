@@ -121,8 +121,8 @@ public class GotGotExtension : GameplayExtension
             SoomlaAssets.COINS.Save(true);
             money = 0;
 
-            StoreInventory.GiveItem("cars.car101", 1);
-            StoreInventory.EquipVirtualGood("cars.car101");
+            StoreInventory.GiveItem(SoomlaAssets.DEFAULT_CAR, 1);
+            StoreInventory.EquipVirtualGood(SoomlaAssets.DEFAULT_CAR);
             StoreInfo.Save();
             PlayerPrefsExt.Set<bool>(PlayerPrefsExt.PrefKeys.PlayerInitialized, true);
         }
@@ -179,8 +179,8 @@ public class GotGotExtension : GameplayExtension
     {
         base.StartGame();
 
-        var rb = playerTransform.gameObject.GetComponent<CarAI>();
-        if (rb != null) rb.enabled = false;
+        var ai = playerTransform.gameObject.GetComponent<CarAI>();
+        if (ai != null) ai.enabled = false;
 
         threatLevel = 1;
         activeChunk.copSpawner.enabled = true;
@@ -254,7 +254,8 @@ public class GotGotExtension : GameplayExtension
         if (levelAttempts >= levelChangeFrequency)
         {
             var selected = this.selectedLevel;
-            for (; selected == this.selectedLevel && this.levels.Length != 1; selected = levels[UnityEngine.Random.Range(0, levels.Length)].levelIdx);
+            while (selected == this.selectedLevel && this.levels.Length != 1)
+                selected = levels[UnityEngine.Random.Range(0, levels.Length)].levelIdx;
             this.selectedLevel = selected;
 
             PlayerPrefsExt.Set<int>(PlayerPrefsExt.PrefKeys.LastLevel, this.selectedLevel);
@@ -344,7 +345,6 @@ public class GotGotExtension : GameplayExtension
 
     private IEnumerator UpdateLeaderboards()
     {
-        var scores = GameRoot.Scores;
         yield return null;
     }
 
@@ -615,7 +615,7 @@ public class GotGotExtension : GameplayExtension
     {
         PlayerData selectedParams = GameRoot.Players.selectedPlayer;
 
-        GameObject playerObject = GameObject.Instantiate(selectedParams.playerPrefab.gameObject) as GameObject;
+        GameObject playerObject = GameObject.Instantiate(selectedParams.playerPrefab.gameObject);
         Player player = playerObject.GetComponent<Player>();
         GameRoot.Players.SetPlayer(player);
 

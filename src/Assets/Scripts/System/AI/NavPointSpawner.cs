@@ -22,10 +22,9 @@ public class NavPointSpawner : MobSpawner {
 		var info = linkedGraph.GetNearestForce(point, Pathfinding.NNConstraint.Default);
 
 		if (info.node != null && info.node.Walkable) {
-			var pos = (Vector3)info.node.position;
-			var clampedPosition = pos;
+			Vector3 clampedPosition;
 
-			if (ValidateSpawnPoint(pos, out clampedPosition)) {
+			if (ValidateSpawnPoint(info.node.position, out clampedPosition)) {
 				SpawnSingle(clampedPosition);
 			}
 		}
