@@ -4,10 +4,10 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// one test a job of GAPS.md section 4, played from the start
+// one test for each thing the game does, played from the start
 public class Jobs : Play {
 	[Fact]
-	public void J01_FirstStart() {
+	public void FirstStart() {
 		Boot();
 		var cam = Camera.main.transform;
 		Assert.Equal((0, 0, "cars.car101", "MenuState", "Level2"), (G.money, SoomlaAssets.COINS.GetBalance(), GameRoot.Players.selectedPlayer.playerId, State, Level));
@@ -19,7 +19,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J02_SecondStartKeepsProgress() {
+	public void SecondStartKeepsProgress() {
 		Boot();
 		G.AddMoney(100);
 		Do("click Prize", "click Spin", "click CloseWin", "click Video", "click Settings", "slide MusicVolume 0.3", "click Music", "click CloseSettings");
@@ -40,7 +40,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J03_SelectCarAndBack() {
+	public void SelectCarAndBack() {
 		Boot();
 		var s = Do("click SelectCar");
 		Assert.Contains("panels: MenuUI, SelectCarPanel\n", s);
@@ -50,7 +50,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J04_PlayStartsARun() {
+	public void PlayStartsARun() {
 		Boot();
 		Do("click Play", "wait 2");
 		var cop = Find("Cop(Clone)");
@@ -63,7 +63,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J05_DrivingAndResetCar() {
+	public void DrivingAndResetCar() {
 		Boot();
 		Do("click Play", "axis Vertical 1", "axis Horizontal 1", "wait 0.5");
 		Assert.Equal(20, Speed, 3);
@@ -74,7 +74,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J06_ScoringObjectsAndBonusCoins() {
+	public void ScoringObjectsAndBonusCoins() {
 		Boot();
 		int bonus = 0;
 		G.onBonusCoinAdded += () => bonus++;
@@ -85,7 +85,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J07_BustedWithTimeBonus() {
+	public void BustedWithTimeBonus() {
 		Boot();
 		var changes = new List<int>();
 		G.onMoneyChanged += (change, total) => changes.Add(change);
@@ -96,7 +96,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J08_WastedByCrashes() {
+	public void WastedByCrashes() {
 		Boot();
 		Do("click Play");
 		var s = Do(Crash);
@@ -105,7 +105,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J09_ReplayNewLevelEveryThirdTry() {
+	public void ReplayNewLevelEveryThirdTry() {
 		Boot();
 		var seen = new List<(int, int)>();
 		for (int i = 0; i < 3; i++) {
@@ -132,7 +132,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J10_PauseAndResume() {
+	public void PauseAndResume() {
 		Boot();
 		Do("click Play", "click Pause");
 		var time = Time.time;
@@ -143,7 +143,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J11_PackagePickup() {
+	public void PackagePickup() {
 		Boot();
 		Do("click Play");
 		G.Pickup(GotGotExtension.PickupGroupType.None, "p1");
@@ -152,7 +152,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J12_Achievements() {
+	public void Achievements() {
 		Boot();
 		Do("click Play", "hit Coin1", "hit Coin2");
 		Assert.False(G.achievements[0].complete);
@@ -168,7 +168,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J13_PrizeMachine() {
+	public void PrizeMachine() {
 		Boot();
 		G.AddMoney(GameRoot.UI.prizeMachine.price);
 		Assert.Contains("PrizePrice: 10\n", Do("click Prize"));
@@ -179,7 +179,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J14_StoreButtons() {
+	public void StoreButtons() {
 		Boot();
 		bool? restored = null;
 		GameRoot.Store.onRestorePurchaseComplete += ok => restored = ok;
@@ -189,7 +189,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J15_VideoRewardAndTestSuite() {
+	public void VideoRewardAndTestSuite() {
 		Boot();
 		var s = Do("click Video", "click Video", "click Video", "click Video", "click Video", "click TestAds");
 		Assert.Equal(75, G.money);
@@ -200,7 +200,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J16_RateAndShareRewardOnce() {
+	public void RateAndShareRewardOnce() {
 		Boot();
 		var s = Do("click Rate", "click Share");
 		Assert.Contains("GiftAmount: +1\n", s);
@@ -212,7 +212,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J17_Settings() {
+	public void Settings() {
 		Boot();
 		var s = Do("click Settings", "click Music", "slide MusicVolume 0.3", "slide SfxVolume 0.5");
 		float music, sfx;
@@ -228,7 +228,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J18_QualityAndShadows() {
+	public void QualityAndShadows() {
 		Boot();
 		var flare = Camera.main.GetComponent<FlareLayer>();
 		var sun = All<LoaderChunk>()[0].sun;
@@ -245,7 +245,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J19_RestartLoadsSceneZero() {
+	public void RestartLoadsSceneZero() {
 		Boot();
 		G.AddMoney(3);
 		var root = GameRoot.instance;
@@ -256,7 +256,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J20_MessageZoneEachVisit() {
+	public void MessageZoneEachVisit() {
 		Boot();
 		Assert.Contains("MessageText: Jump the bridge!\n", Do("click Play", "hit MessageZone"));
 		var s = Do("axis Vertical 1", "wait 0.5", "axis Vertical 0", "hit MessageZone");
@@ -264,14 +264,14 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J21_DebugHud() {
+	public void DebugHud() {
 		Boot();
 		Assert.Contains("DebugText: 50.00 FPS", Do("wait 0.5"));
 		Assert.Null(Find("DebugGrid"));
 	}
 
 	[Fact]
-	public void J22_ColourSliders() {
+	public void ColourSliders() {
 		Boot();
 		Do("click SelectCar");
 		var sliders = All<ColorSliders>()[0];
@@ -282,7 +282,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J23_ClickThroughMessages() {
+	public void ClickThroughMessages() {
 		Boot();
 		var s = Do("click NoAds", "click Settings");
 		Assert.Contains("MessageText: Purchases are not available", s);
@@ -290,7 +290,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J24_Sounds() {
+	public void Sounds() {
 		Boot();
 		var first = Out();
 		Do("wait 90");
@@ -306,7 +306,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J25_UIManager() {
+	public void OverlaysAndMessages() {
 		Boot();
 		var ui = GameRoot.UI;
 		Do("click Settings");
@@ -325,7 +325,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J26_SetupCheckLocksControls() {
+	public void SetupCheckLocksControls() {
 		Boot();
 		Do("click Play", "axis Vertical 1", "wait 10.5");
 		Assert.False(GameRoot.Game.controlsLocked);
@@ -336,7 +336,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void J27_HelicopterAndNavPointSpawner() {
+	public void HelicopterAndNavPointSpawner() {
 		Boot();
 		var nodes = AstarPath.active.graphs[1].nodes.Select(n => n.position).ToList();
 		Do("wait 3");
